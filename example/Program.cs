@@ -78,8 +78,8 @@ public static class Host {
 		}
 		Button("LoadGameButton", null, menu.OnClick, g => menu.StartGameButton());
 		menu.panelHint = Inactive(Obj("panelHint"));
-		Button("btnContinue", menu.panelHint, menu.OnClick, g => menu.loadLevelMenu());
-		Button("NewGameButton", menu.panelHint, menu.OnClick, g => menu.NewGameButton());
+		Label("Text", Button("btnContinue", menu.panelHint, menu.OnClick, g => menu.loadLevelMenu())).text = "Continue";
+		Label("Text", Button("NewGameButton", menu.panelHint, menu.OnClick, g => menu.NewGameButton())).text = "New Game";
 	}
 
 	static void LevelMenuScene() {
@@ -232,7 +232,7 @@ public static class Host {
 		GameObject target = GameObject.Find(arg);
 		switch (words[0]) {
 		case "click" when target != null && target.GetComponent<Selectable>() != null:
-			target.GetComponent<Selectable>().Click();
+			Engine.Click(target.GetComponent<Selectable>());
 			break;
 		case "tap" when words.Length == 3:
 			Engine.Press(new Vector3(float.Parse(arg), float.Parse(words[2]), 0));
@@ -248,7 +248,7 @@ public static class Host {
 			return;
 		case "show":
 			Show();
-			return;
+			break;
 		default:
 			Console.WriteLine("cannot do: " + line);
 			return;

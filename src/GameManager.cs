@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
+using Polymer;
 using System.Collections.Generic;
 
 /// <summary>
@@ -311,6 +312,7 @@ public class GameManager {
 	
 	public void ReportScore(string leaderboardId, long score) {
 		Debug.Log("submitting score to GC...");
+		Social.ReportScore(score, leaderboardId, HandleScoreReported);
 	}
 	
 	public void HandleScoreReported(bool success) {
@@ -349,6 +351,7 @@ public class GameManager {
 	
 	public void showInterestitial(bool rnd=true) {
 		if (GameData.isAds) {
+			PolyBaseApi.showIntersitialAd("INTERSTITIAL");
 		}
 	}
 	

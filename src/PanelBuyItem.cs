@@ -40,6 +40,7 @@ public class PanelBuyItem : MonoBehaviour
 
     private void OnEnable()
     {
+        initView();
     }
 
     private void initView()

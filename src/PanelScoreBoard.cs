@@ -7,11 +7,12 @@ using UnityEngine.UI;
 public class PanelScoreBoard : MonoBehaviour {
 
 	/// <summary>
-	/// A better score becomes the best: it is saved under "bestScore" and reported.
+	/// A better score becomes the best: it is saved under "bestScore" and reported. GameManager.init
+	/// already counts a saved game's score as the best, so an equal score is saved too.
 	/// </summary>
 	public void refreshView() {
 		long score = GameData.getInstance().cScore;
-		if (score > GameData.getInstance().bestScore) {
+		if (score >= GameData.getInstance().bestScore) {
 			GameData.getInstance().bestScore = score;
 			PlayerPrefs.SetString("bestScore", score.ToString());
 			GameManager.getInstance().submitGameCenter();

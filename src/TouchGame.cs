@@ -810,9 +810,10 @@ public class TouchGame : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows only the icon of the item being bought.
+    /// Shows only the icon of the item being bought, and hands it to the buy panel.
     /// </summary>
     private void refreshItemIcon(string itemName) {
+        panelBuyItemS.refreshInfo(itemName);
         foreach (Transform group in this.buyItemContainer.transform) {
             if (group.name != itemName)
             {
@@ -1590,8 +1591,8 @@ public class TouchGame : MonoBehaviour
     }
 
     /// <summary>
-    /// Marks the game failed, which blocks further taps, and shows the game-over art and the score
-    /// board.
+    /// Reports the fail to the level screen, which marks the game failed and so blocks further
+    /// taps, and shows the game-over art and the score board.
     /// </summary>
     void gameOver()
     {
@@ -1599,7 +1600,7 @@ public class TouchGame : MonoBehaviour
     	go.transform.position = Vector3.zero;
     	go.transform.localScale = new Vector3(0.5f,0.5f,0.5f);
     	go.transform.DOScale(new Vector3(0.75f,0.75f,0.75f),2f).SetEase(Ease.OutElastic).OnComplete(gameovered);
-    	GameData.getInstance().isFail = true;
+    	GameData.getInstance().main.gameFailed();
     	StartCoroutine("waitlastjewadded");
     	GameManager.getInstance().playSfx("gameover");
     }

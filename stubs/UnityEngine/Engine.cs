@@ -25,6 +25,7 @@ namespace UnityEngine {
 		internal static int frameCount;
 		internal static bool mouseDown;
 		internal static KeyCode keyDown;
+		static UI.Selectable clicked;
 		public static bool quit { get; internal set; }
 
 		/// <summary>Forgets every object, scene, resource, coroutine and tween; PlayerPrefs stay.</summary>
@@ -65,6 +66,8 @@ namespace UnityEngine {
 			mouseDown = true;
 		}
 		public static void PressKey(KeyCode key) => keyDown = key;
+		/// <summary>A click on a button or toggle, handled by the next frame after its Start calls.</summary>
+		public static void Click(UI.Selectable target) => clicked = target;
 
 		/// <summary>Runs frames of 1/30 s for that many seconds of unscaled time, at least one.</summary>
 		public static void Wait(float seconds) {
@@ -85,6 +88,10 @@ namespace UnityEngine {
 					Call(b, "Start", null);
 				}
 			}
+			if (clicked) {
+				clicked.Click();
+			}
+			clicked = null;
 			foreach (MonoBehaviour b in behaviours.Where(b => b.started && Running(b))) {
 				Call(b, "Update", null);
 			}
