@@ -20,6 +20,12 @@ public abstract class GameTest : IDisposable {
 	readonly string prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
 
 	protected GameTest() {
+		Console.SetOut(output);
+		Fresh();
+	}
+
+	/// <summary>A new run of the program: the statics that the scripts keep start over, PlayerPrefs are read from the file.</summary>
+	void Fresh() {
 		PlayerPrefs.UseFile(prefsFile);
 		Engine.Reset();
 		GameManager.instance = null;
@@ -33,8 +39,14 @@ public abstract class GameTest : IDisposable {
 		PolyBaseApi.rewardReady = true;
 		AppStore.answersPaid = false;
 		Social.scores.Clear();
-		Console.SetOut(output);
 		Host.Register(false);
+	}
+
+	/// <summary>Saves as the program does when it ends, then starts it again.</summary>
+	protected void Restart() {
+		PlayerPrefs.Save();
+		Fresh();
+		Start();
 	}
 
 	public void Dispose() {
@@ -68,7 +80,7 @@ public abstract class GameTest : IDisposable {
 		PlayerPrefs.SetInt("cjew", hand);
 		PlayerPrefs.SetInt("cpreview", preview);
 		Run("click LoadGameButton", "click btnContinue", "wait 2");
-		return GameObject.Find("gridbg").GetComponent<TouchGame>();
+		return Game();
 	}
 
 	protected static void Run(params string[] commands) {
@@ -77,11 +89,17 @@ public abstract class GameTest : IDisposable {
 		}
 	}
 
-	/// <summary>Two taps on the cell in column c, row r: the preview, then the placement.</summary>
-	protected static void Place(int c, int r) {
-		string tap = "tap " + (192 + 51.2f * c) + " " + (669.2f - 51.2f * r);
-		Run(tap, tap, "wait 0.5");
-	}
+	/// <summary>A tap on the board's cell in column c, row r (row 0 at the top).</summary>
+	protected static string Tap(int c, int r) => "tap " + (192 + 51.2f * c) + " " + (669.2f - 51.2f * r);
+
+	/// <summary>Two taps on the cell: the preview, then the placement.</summary>
+	protected static void Place(int c, int r) => Run(Tap(c, r), Tap(c, r), "wait 0.5");
+
+	/// <summary>35 cells whose neighbours all differ, so nothing merges; (5, 5) is empty.</summary>
+	protected static string NearlyFull() =>
+		Board(Enumerable.Range(0, 35).Select(i => (i / 6, i % 6, 1 + (i / 6 + 2 * (i % 6)) % 5)).ToArray());
+
+	protected static TouchGame Game() => GameObject.Find("gridbg").GetComponent<TouchGame>();
 
 	/// <summary>A board of 36 values, column by column, as saved under "jewMap"; cells given as (column, row, value).</summary>
 	protected static string Board(params (int c, int r, int v)[] cells) {
