@@ -125,6 +125,7 @@ public class JobTests : GameTest {
 		Place(0, 0);
 		Assert.Equal(0, game.mapData[0][0]);
 		Assert.Equal(1001, game.mapData[1][0]);
+		Assert.StartsWith("0_3_0_0_0_0_1001_", PlayerPrefs.GetString("jewMap"));
 	}
 
 	[Fact]
