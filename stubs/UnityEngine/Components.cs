@@ -48,23 +48,20 @@ namespace UnityEngine {
 		public void SetTrigger(string name) => lastTrigger = name;
 	}
 
-	/// <summary>A blank placeholder: a name and a length, no samples.</summary>
+	/// <summary>A blank placeholder: a name, no samples.</summary>
 	public class AudioClip : Object {
-		public float length;
 	}
 
-	/// <summary>The speaker is a stand-in: Play prints what is played.</summary>
+	/// <summary>The speaker is a stand-in: Play prints what is played; a blank clip ends at once unless it loops.</summary>
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public bool loop;
 		bool playing;
-		double startedAt;
 
-		public bool isPlaying => playing && (loop || Engine.now < startedAt + clip.length);
+		public bool isPlaying => playing && loop;
 
 		public void Play() {
 			playing = true;
-			startedAt = Engine.now;
 			Debug.Log("sound: " + clip.name + (loop ? " (loop)" : ""));
 		}
 

@@ -14,7 +14,7 @@ namespace UnityEngine {
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
 		static readonly Dictionary<string, Func<Object>> resources = new Dictionary<string, Func<Object>>();
-		internal static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<(Object obj, double due)> doomed = new List<(Object, double)>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -38,6 +38,7 @@ namespace UnityEngine {
 			doomed.Clear();
 			DG.Tweening.Core.TweenManager.tweens.Clear();
 			pendingScene = null;
+			clicked = null;
 			now = 0;
 			frameCount = 0;
 			quit = false;
@@ -77,7 +78,7 @@ namespace UnityEngine {
 			}
 		}
 
-		public static void Frame(float delta) {
+		static void Frame(float delta) {
 			frameCount++;
 			float scaled = delta * Time.timeScale;
 			now += scaled;

@@ -92,8 +92,6 @@ namespace UnityEngine {
 		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
-		public void SendMessage(string method, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(method, options);
-		public void BroadcastMessage(string method, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.BroadcastMessage(method, options);
 	}
 
 	/// <summary>Position only, no rotation; a child's world position is its parent's plus its local one.</summary>
