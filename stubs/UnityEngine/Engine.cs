@@ -326,7 +326,7 @@ namespace UnityEngine {
 		}
 
 		/// <summary>Runs host-side wiring the way the engine runs an event: what it throws is logged.</summary>
-		public static void Run(Action action) {
+		internal static void Run(Action action) {
 			try {
 				action();
 			} catch (Exception e) {
