@@ -129,8 +129,8 @@ public static class Host {
 		for (int i = 0; i < 3; i++) {
 			Box(Obj(itemNames[i], items, i - 1, -2));
 		}
-		touch.tutorContext = Label("tutorContext");
 		touch.spHelp = Inactive(Obj("spHelp"));
+		touch.tutorContext = Label("tutorContext", touch.spHelp);
 		GameObject scoreBoard = Inactive(Obj("panelScoreBoard"));
 		touch.panelScoreBoard = scoreBoard;
 		scoreBoard.AddComponent<PanelScoreBoard>();

@@ -187,6 +187,8 @@ public class JobTests : GameTest {
 		Run(Tap(3, 3), "wait 0.5");
 		Assert.False(GameData.isTutorial);
 		Assert.Equal(6, Game().mapData.Sum(column => column.Count(v => v != 0)));
+		Run("show");
+		Assert.DoesNotContain("tutorContext", Output());
 	}
 
 	[Fact]
