@@ -412,7 +412,8 @@ public class MainScript : MonoBehaviour
     public void fadeIn(string levelname)
     {
         // The mask is shown first so it covers the screen for the whole fade. The scene loads only
-        // after the 1 s tween to opaque completes.
+        // after the 1 s tween to opaque completes, so a pause from btnPause is lifted first.
+        Time.timeScale = 1;
         mask.SetActive(true);
         mask.GetComponent<Image>().color = new Color(0, 0, 0, 0);
         mask.GetComponent<Image>().DOColor(new Color(0, 0, 0, 1), 1f).OnComplete(() =>

@@ -333,7 +333,7 @@ public class TouchGame : MonoBehaviour
 					removeCGrid(gridx,gridy);
 					refreshEage();
 					
-					showScore("+200", moneyC.transform.position , 2);
+					showScore("+100", moneyC.transform.position , 2);
 					GameData.getInstance().cCoin += 100;
 					PlayerPrefs.SetString("coin", GameData.getInstance().cCoin.ToString());
                     lb_coin.text = GameData.getInstance().cCoin.ToString();
@@ -384,16 +384,10 @@ public class TouchGame : MonoBehaviour
                                 // down.
                                 readyJew0 = tt;
                                 readyJew0.tag = "Untagged";
+                                readyJew0.name = "readyJew0";
+                                readyJew0.transform.parent = null;
                                 cJewNo = mapData[gridx][gridy];
                                 GameManager.getInstance().playSfx("useItem");
-                            }
-                            GameObject[] obj0 = GameObject.FindGameObjectsWithTag("jew");
-                            GameObject[] obj2 = GameObject.FindGameObjectsWithTag("monster");
-                            // If the board is now empty, six random pieces are dealt so play can
-                            // go on.
-                            if (obj0.Length + obj2.Length == 0)
-                            {
-                                this.createJews();
                             }
                             // The hammer turns a troublemaker into a 200 tomb instead of removing
                             // it. The tomb can then merge with neighbouring tombs.
@@ -435,6 +429,14 @@ public class TouchGame : MonoBehaviour
                                 // empty. For the shovel the value already went to cJewNo above.
                                 mapData[gridx][gridy] = 0;
                                 GameManager.getInstance().playSfx("useItem");
+                            }
+                            GameObject[] obj0 = GameObject.FindGameObjectsWithTag("jew");
+                            GameObject[] obj2 = GameObject.FindGameObjectsWithTag("monster");
+                            // If the board is now empty, six random pieces are dealt so play can
+                            // go on.
+                            if (obj0.Length + obj2.Length == 0)
+                            {
+                                this.createJews();
                             }
                             cBlock = string.Empty;
                             cJew = null;
@@ -558,6 +560,7 @@ public class TouchGame : MonoBehaviour
                             cJewNo = 1;
                             t101.name = "jew_" + gridx + "_" + gridy;
                             t101.tag = "jew";
+                            cJew.tag = "Untagged";
                             GameObject.Destroy(cJew);
                             GameData.getInstance().addItemUse();
                         }
@@ -1467,7 +1470,9 @@ public class TouchGame : MonoBehaviour
 			        check4(nx, ny, ntype);
 			        wait4check.RemoveAt(0);
 			        GameObject cobj = GameObject.Find("jew_"+nx+"_"+ny) ;
-			        jList.Add(cobj);
+			        if (!jList.Contains(cobj)) {
+			            jList.Add(cobj);
+			        }
 			    }
 			    //如果一个都没有 至少本料型对照数显示白色了...
 			    if (tisNot || isSpecial != -1)  {//如果有结果 或者是道具生产的结果
@@ -1754,7 +1759,7 @@ public class TouchGame : MonoBehaviour
             }
         }
         // The cell is marked only after its neighbours are queued. A cell reached twice before it
-        // is processed can be queued twice, and then its object appears twice in jList.
+        // is processed can be queued twice, so checkCombine adds its object to jList only once.
         checkedDick[xx + "_" + yy] = 1;
     }
 

@@ -95,13 +95,17 @@ public class JobTests : GameTest {
 
 	[Fact]
 	public void Job06_ThreeEqualPiecesMergeScoreAndTheNextPieceComes() {
-		TouchGame game = Play(Board((0, 0, 2), (1, 1, 2)), hand: 2, preview: 3);
+		TouchGame game = Play(Board((0, 0, 2), (1, 1, 2), (4, 4, 3), (5, 4, 3), (5, 5, 3)), hand: 2, preview: 3);
 		Place(1, 0);
 		Assert.Equal(3, game.mapData[1][0]);
 		Assert.Equal(0, game.mapData[0][0] + game.mapData[1][1]);
 		Assert.Equal("600", Label("scoreTxt"));
 		Assert.Equal("600", PlayerPrefs.GetString("score"));
 		Assert.Equal(3, PlayerPrefs.GetInt("cjew"));
+		// A square of four counts each piece once: 3 x 100 x 4.
+		Place(4, 5);
+		Assert.Equal(4, game.mapData[4][5]);
+		Assert.Equal("1800", Label("scoreTxt"));
 	}
 
 	[Fact]
@@ -211,7 +215,7 @@ public class JobTests : GameTest {
 		Assert.True(board == null);
 		Assert.Equal("level1", Application.loadedLevelName);
 		Output();
-		Run("wait 1", "click btnTitle", "wait 1.1");
+		Run("wait 1", "click btnPause", "click btnTitle", "wait 1.1");
 		Assert.Contains("ad: interstitial INTERSTITIAL shown", Output());
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
