@@ -347,7 +347,7 @@ public class TouchGame : MonoBehaviour
                     if (cJew == null)
                     {
                         GameObject j = Resources.Load("j" + cJewNo + "_" + GameData.mapType) as GameObject;
-                        cJew = GameObject.Instantiate(j, tnpos, Quaternion.identity) as GameObject;
+                        cJew = GameObject.Instantiate(j, tnpos, Quaternion.identity);
                         cJew.transform.parent = this.container.transform;
                         cJew.GetComponent<Jew>().setZoom(true);
                         selected.transform.position = tnpos;
@@ -396,7 +396,7 @@ public class TouchGame : MonoBehaviour
 								GameManager.getInstance().playSfx("hammer");
                                 GameData.getInstance().addKill(mapData[gridx][gridy], 1);
                                 GameObject tjew = Resources.Load("j" + 200 + "_" + GameData.mapType) as GameObject;
-                                tjew = GameObject.Instantiate(tjew, Vector3.zero, Quaternion.identity) as GameObject;
+                                tjew = GameObject.Instantiate(tjew, Vector3.zero, Quaternion.identity);
                                 tjew.transform.position = setPos(tjew, gridx, gridy, true);
                                 createAnGrid(gridx, gridy);
                                 mapData[gridx][gridy] = 200;
@@ -408,7 +408,7 @@ public class TouchGame : MonoBehaviour
                                 {
                                     combineJews(tjew);
                                     GameObject tejew = Resources.Load("j" + cCombineResult + "_" + GameData.mapType) as GameObject;
-                                    tejew = GameObject.Instantiate(tejew, tjew.transform.position, Quaternion.identity) as GameObject;
+                                    tejew = GameObject.Instantiate(tejew, tjew.transform.position, Quaternion.identity);
                                     tejew.transform.parent = this.container.transform;
                                     tejew.tag = "jew";
                                     tejew.name = "jew_" + gridx + "_" + gridy;
@@ -483,7 +483,7 @@ public class TouchGame : MonoBehaviour
                 if (cJew == null)
                 {
                     GameObject j = Resources.Load("j" + cJewNo+"_"+GameData.mapType) as GameObject;
-                    cJew = GameObject.Instantiate(j, npos, Quaternion.identity) as GameObject;
+                    cJew = GameObject.Instantiate(j, npos, Quaternion.identity);
                     cJew.transform.parent = this.container.transform;
                 }
                 cJew.name = "jew_" + gridx + "_" + gridy;
@@ -538,7 +538,7 @@ public class TouchGame : MonoBehaviour
                     if (jew > 0)
                     {
                         GameObject t1 = Resources.Load("j" + cCombineResult+"_"+GameData.mapType) as GameObject;
-                        t1 = GameObject.Instantiate(t1, cJew.transform.position, Quaternion.identity) as GameObject;
+                        t1 = GameObject.Instantiate(t1, cJew.transform.position, Quaternion.identity);
                         t1.transform.parent = this.container.transform;
                         // The upgraded piece appears with a delay so the merge animation plays
                         // first.
@@ -556,7 +556,7 @@ public class TouchGame : MonoBehaviour
                         if (cJewNo == 101)
                         {//任意门 实际结果是小沙雕一级
                             GameObject t1 = Resources.Load("j" + 1 + "_" + GameData.mapType) as GameObject;
-                            GameObject t101 = GameObject.Instantiate(t1, cJew.transform.position, Quaternion.identity) as GameObject;
+                            GameObject t101 = GameObject.Instantiate(t1, cJew.transform.position, Quaternion.identity);
                             cJewNo = 1;
                             t101.name = "jew_" + gridx + "_" + gridy;
                             t101.tag = "jew";
@@ -626,14 +626,14 @@ public class TouchGame : MonoBehaviour
                 {
                     // The copy is made from the current piece's object and scaled to 0.8 to mark
                     // it as stored.
-                    readyJew1 = GameObject.Instantiate(readyJew0, this.ready0.transform.position, Quaternion.identity) as GameObject;
+                    readyJew1 = GameObject.Instantiate(readyJew0, this.ready0.transform.position, Quaternion.identity);
                     readyJew1.transform.DOMove(this.ready1.transform.position, 0.2f);
                     readyJew1.transform.DOScale(new Vector3(0.8f, 0.8f, 1), 0.2f);
                     ready1No = cJewNo;
                 }
                 else if (readyJew2 == null)
                 {
-                    readyJew2 = GameObject.Instantiate(readyJew0, this.ready0.transform.position, Quaternion.identity) as GameObject;
+                    readyJew2 = GameObject.Instantiate(readyJew0, this.ready0.transform.position, Quaternion.identity);
                     readyJew2.transform.DOMove(this.ready2.transform.position, 0.2f);
                     readyJew2.transform.DOScale(new Vector3(0.8f, 0.8f, 1), 0.2f);
                     ready2No = cJewNo;
@@ -646,7 +646,7 @@ public class TouchGame : MonoBehaviour
         {
             if (readyJew1 == null)
             {
-                readyJew1 = GameObject.Instantiate(readyJew0, this.ready0.transform.position, Quaternion.identity) as GameObject;
+                readyJew1 = GameObject.Instantiate(readyJew0, this.ready0.transform.position, Quaternion.identity);
                 readyJew1.transform.DOMove(this.ready1.transform.position, 0.2f);
                 readyJew1.transform.DOScale(new Vector3(0.8f, 0.8f, 1), 0.2f);
                 ready1No = cJewNo;
@@ -673,7 +673,7 @@ public class TouchGame : MonoBehaviour
         {
             if (readyJew2 == null)
             {
-                readyJew2 = GameObject.Instantiate(readyJew0, this.ready0.transform.position, Quaternion.identity) as GameObject;
+                readyJew2 = GameObject.Instantiate(readyJew0, this.ready0.transform.position, Quaternion.identity);
                 readyJew2.transform.DOMove(this.ready2.transform.position, 0.2f);
                 readyJew2.transform.DOScale(new Vector3(0.8f, 0.8f, 1), 0.2f);
                 ready2No = cJewNo;
@@ -943,14 +943,14 @@ public class TouchGame : MonoBehaviour
         if (rd1 != 0)
         {
             readyJew1 = Resources.Load("j" + rd1+"_"+GameData.mapType) as GameObject;
-            readyJew1 = GameObject.Instantiate(readyJew1, this.ready1.transform.position, Quaternion.identity) as GameObject;
+            readyJew1 = GameObject.Instantiate(readyJew1, this.ready1.transform.position, Quaternion.identity);
             ready1No = rd1;
             readyJew1.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
         }
         if (rd2 != 0)
         {
             readyJew2 = Resources.Load("j" + rd2+"_"+GameData.mapType) as GameObject;
-            readyJew2 = GameObject.Instantiate(readyJew2, this.ready2.transform.position, Quaternion.identity) as GameObject;
+            readyJew2 = GameObject.Instantiate(readyJew2, this.ready2.transform.position, Quaternion.identity);
             ready2No = rd2;
             readyJew2.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
         }
@@ -962,9 +962,9 @@ public class TouchGame : MonoBehaviour
         }
         else {
             readyJew0 = Resources.Load("j" + cJewNo+"_"+GameData.mapType) as GameObject;
-            readyJew0 = GameObject.Instantiate(readyJew0, this.ready0.transform.position, Quaternion.identity) as GameObject;
+            readyJew0 = GameObject.Instantiate(readyJew0, this.ready0.transform.position, Quaternion.identity);
             previewJew = Resources.Load("j"+cPreviewNo+"_"+GameData.mapType)as GameObject;
-        	previewJew = GameObject.Instantiate(previewJew,preview.transform.position,Quaternion.identity) as GameObject;
+        	previewJew = GameObject.Instantiate(previewJew,preview.transform.position,Quaternion.identity);
 			previewJew.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
         }
         for (int i = 0; i < 36; i++)
@@ -982,7 +982,7 @@ public class TouchGame : MonoBehaviour
 
                 Vector3 npos = new Vector3((row - 6) * gridwidth + gridwidth*3, -gridheight * col + gridheight * 3 + cameraOffstY, 0);
                 GameObject jew0 = Resources.Load("j" + jewType + "_" + GameData.mapType) as GameObject;
-                jew0 = GameObject.Instantiate(jew0, npos + new Vector3(gapoffstx0, gapoffsty0, 0), Quaternion.identity) as GameObject;
+                jew0 = GameObject.Instantiate(jew0, npos + new Vector3(gapoffstx0, gapoffsty0, 0), Quaternion.identity);
                 jew0.name = "jew_" + row + "_"+col;
                 jew0.tag = "jew";
                 jew0.transform.parent = this.container.transform;
@@ -1212,7 +1212,7 @@ public class TouchGame : MonoBehaviour
             Vector3 npos = new Vector3((row - 6) * gridwidth + gridwidth*3, -gridheight * col + gridheight * 3 + cameraOffstY, 0);
             int jewType = Random.Range(1, 4);
             GameObject jew0 = Resources.Load("j" + jewType + "_" + GameData.mapType) as GameObject;
-            jew0 = GameObject.Instantiate(jew0, npos + new Vector3(gapoffstx0, gapoffsty0, 0), Quaternion.identity) as GameObject;
+            jew0 = GameObject.Instantiate(jew0, npos + new Vector3(gapoffstx0, gapoffsty0, 0), Quaternion.identity);
             jew0.name = "jew_" + row + "_" + col;
             jew0.tag = "jew";
             if (jewType >= 1000)
@@ -1235,7 +1235,7 @@ public class TouchGame : MonoBehaviour
             	cPreviewNo = this.getRnd();
             }
             GameObject j0 = Resources.Load("j" + cPreviewNo + "_" + GameData.mapType) as GameObject;
-            j0 = GameObject.Instantiate(j0, this.preview.transform.position, Quaternion.identity) as GameObject;
+            j0 = GameObject.Instantiate(j0, this.preview.transform.position, Quaternion.identity);
             readyJew0 = j0;
             cJewNo = cPreviewNo;
 			readyJew0.transform.localScale = new Vector3(0.5f,0.5f,1);
@@ -1243,7 +1243,7 @@ public class TouchGame : MonoBehaviour
             readyJew0.transform.DOScale(Vector3.one, 0.2f);
             int cpv = this.getRnd();
             GameObject j00 = Resources.Load("j" + cpv + "_" + GameData.mapType) as GameObject;
-            previewJew = GameObject.Instantiate(j00, this.preview.transform.position, Quaternion.identity) as GameObject;
+            previewJew = GameObject.Instantiate(j00, this.preview.transform.position, Quaternion.identity);
             previewJew.transform.localScale = new Vector3(0.5f,0.5f,1);
             cPreviewNo = cpv;
             // The new preview stays hidden for 0.2 s, while the promoted piece flies out of the
@@ -1285,7 +1285,7 @@ public class TouchGame : MonoBehaviour
             t1 = lbcScoreg2;
         }
         Transform parent = t1.transform.parent;
-        t1 = GameObject.Instantiate(t1, pos, Quaternion.identity) as GameObject;
+        t1 = GameObject.Instantiate(t1, pos, Quaternion.identity);
         t1.transform.parent = parent;
         // The label is copied from a UI element and placed in world space. Dividing by 70 brings
         // it down to board scale.
@@ -1309,7 +1309,7 @@ public class TouchGame : MonoBehaviour
     private void generateSpecial(int itemNo)
     {
         GameObject j0 = Resources.Load("j" + itemNo + "_" + GameData.mapType) as GameObject;
-        GameObject j1 = GameObject.Instantiate(j0, this.ready0.transform.position, Quaternion.identity) as GameObject;
+        GameObject j1 = GameObject.Instantiate(j0, this.ready0.transform.position, Quaternion.identity);
         Destroy(readyJew0);
         readyJew0 = j1;
         cJewNo = itemNo;
@@ -1353,7 +1353,7 @@ public class TouchGame : MonoBehaviour
                         }
                         to = mapData[nx][ny];
                         GameObject nobj = Resources.Load("j" + 200 + "_" + GameData.mapType) as GameObject;
-                        nobj = GameObject.Instantiate(nobj, td.transform.position, Quaternion.identity) as GameObject;
+                        nobj = GameObject.Instantiate(nobj, td.transform.position, Quaternion.identity);
                         nobj.transform.position = setPos(nobj, nx, ny, true);
                         nobj.transform.parent = container.transform;
                         nobj.name = td.name;
@@ -1386,7 +1386,7 @@ public class TouchGame : MonoBehaviour
                     if (combineObjects.Count >= 3)
                     {
                         GameObject tejew = Resources.Load("j" + cCombineResult + "_" + GameData.mapType) as GameObject;
-                        tejew = GameObject.Instantiate(tejew, tes.transform.position, Quaternion.identity) as GameObject;
+                        tejew = GameObject.Instantiate(tejew, tes.transform.position, Quaternion.identity);
                         tejew.transform.position = setPos(tejew, nx, ny, true);
                         tejew.transform.parent = container.transform;
                         tejew.tag = "jew";
