@@ -1422,13 +1422,12 @@ public class TouchGame : MonoBehaviour
 	/// suppresses the highlight.
 	/// </summary>
 	void checkCombine(int xx,int yy, int isSpecial = -1, bool isAutoCheck = false){
-			int tprops34 = isSpecial;
 			combineScore = 0;
 			int n = 0;
-			if (tprops34 == -1) {
+			if (isSpecial == -1) {
 			    n = cJewNo;
 			} else {
-			    n = tprops34;
+			    n = isSpecial;
 			    }//如果是道具，那么会进行多继续，注销本次选择...
 			checkedDick = new Dictionary<string, int>();
 			// Indexed by piece value, which can reach about 1006, so 2000 slots are needed.
@@ -1437,12 +1436,12 @@ public class TouchGame : MonoBehaviour
 			stopZooms() ;
 			combineObjects = new List<GameObject>();
 		    GameObject tobj = GameObject.Find("jew_" + xx + "_" + yy);
-			bool isBomb = false;
+			bool isAllFit = false;
 			// The wildcard is tried as level 1 first and climbs a level whenever no group is
 			// found.
 			if(n == 101){//时空塔按 小沙雕
 				n = 1;
-				isBomb = true;
+				isAllFit = true;
 			}
 			int maxIndex ;//核心根据itemNo确定最高jew级别 有些特别的会超过0200，
 			// Sets the cap for chained upgrades. Values up to 12 stop at 12. Troublemakers get
@@ -1454,16 +1453,16 @@ public class TouchGame : MonoBehaviour
 				maxIndex = n +5;
 				if(maxIndex<1000)maxIndex = 202;//平时最高到了0200
 			}
-			bool b456 = false;
+			bool merged = false;
 			// Each pass looks for a group of value n. On success n is raised, so the new piece can
 			// chain into a second merge at the next level.
 			while (n < maxIndex) {
 			    List<GameObject> jList = new List<GameObject>();
 				//防止切换 leftobj 格局变化后的问题
 			    check4(xx, yy, n);
-			    bool tisNot = false;
+			    bool hasNeighbours = false;
 			    while (wait4check != null && wait4check.Count > 0) {
-			        tisNot = true;
+			        hasNeighbours = true;
 			        int nx = wait4check[0][0];
 			        int ny = wait4check[0][1];
 			        int ntype = mapData[nx][ny];
@@ -1475,7 +1474,7 @@ public class TouchGame : MonoBehaviour
 			        }
 			    }
 			    //如果一个都没有 至少本料型对照数显示白色了...
-			    if (tisNot || isSpecial != -1)  {//如果有结果 或者是道具生产的结果
+			    if (hasNeighbours || isSpecial != -1)  {//如果有结果 或者是道具生产的结果
 			    	jList.Add(tobj);
 			    }
 			    //至少要有三个物品合并...暂时认为一个物品无效。
@@ -1495,7 +1494,7 @@ public class TouchGame : MonoBehaviour
 
 			                bool ret = checkDead(nx, ny, mapData[nx][ny]);
 			                if (ret) {
-			                    if (b456 == true && jList.Count < 3) {
+			                    if (merged == true && jList.Count < 3) {
 
 			                    }
 			                    else {
@@ -1516,14 +1515,14 @@ public class TouchGame : MonoBehaviour
 			            return;
 			        }
 				    //添加数值
-					int t04 = n;
+					int level = n;
 					// Tombs score as level 1 and up. Score is level × 100 × group size. Three
 					// level-2 pieces give 2 × 100 × 3 = 600, and three 200 tombs give 1 × 100 × 3
 					// = 300.
 					if(n>=200){
-						t04 = t04 - 200 + 1;
+						level = level - 200 + 1;
 					}
-			      	combineScore += t04 * 100 *jList.Count;
+			      	combineScore += level * 100 *jList.Count;
 			        //如果是魔兽.判断是否死掉了
 			        if (n == 1001)
 			        {
@@ -1534,9 +1533,9 @@ public class TouchGame : MonoBehaviour
 			        // 合城關卡項目
 			        checkedDick[xx + "_" + yy] = 0;
 			        cCombineResult = n;
-			        b456 = true;
+			        merged = true;
 			    }
-			    else if (isBomb) {
+			    else if (isAllFit) {
 			        //说明是时间塔，如果数量不够，直接继续，n是转变结果
 			        if (combineObjects.Count < 3) {
 			            n = n + 1;
