@@ -65,7 +65,7 @@ public class TouchGame : MonoBehaviour
     private int ready1No = 0;
     private int ready2No = 0;
     //临时记录的检查过的jew编号
-    private Dictionary<string, int> checkedDick;
+    private Dictionary<string, int> checkedDic;
     private int cCombineResult;
     private int combineScore = 0;
     private int[] cCombinedJews;
@@ -1429,7 +1429,7 @@ public class TouchGame : MonoBehaviour
 			} else {
 			    n = isSpecial;
 			    }//如果是道具，那么会进行多继续，注销本次选择...
-			checkedDick = new Dictionary<string, int>();
+			checkedDic = new Dictionary<string, int>();
 			// Indexed by piece value, which can reach about 1006, so 2000 slots are needed.
 			cCombinedJews = new int[2000];
 			wait4check =  new List<int[]>();
@@ -1531,7 +1531,7 @@ public class TouchGame : MonoBehaviour
 			        }
 			        n = n + 1;
 			        // 合城關卡項目
-			        checkedDick[xx + "_" + yy] = 0;
+			        checkedDic[xx + "_" + yy] = 0;
 			        cCombineResult = n;
 			        merged = true;
 			    }
@@ -1539,7 +1539,7 @@ public class TouchGame : MonoBehaviour
 			        //说明是时间塔，如果数量不够，直接继续，n是转变结果
 			        if (combineObjects.Count < 3) {
 			            n = n + 1;
-			            checkedDick[xx + "_" + yy] = 0;
+			            checkedDic[xx + "_" + yy] = 0;
 			            //如果打死怪物.maxIndex增大
 			            //先手动消除...
 			            if (n == maxN && combineObjects.Count < 3) {
@@ -1691,7 +1691,7 @@ public class TouchGame : MonoBehaviour
     private void check4(int xx, int yy, int type)
     {
         int n = 0;
-        checkedDick.TryGetValue(xx + "_" + yy, out n);
+        checkedDic.TryGetValue(xx + "_" + yy, out n);
         if (n != 0)
         {
             return;
@@ -1700,7 +1700,7 @@ public class TouchGame : MonoBehaviour
         {
             string ty = xx +"_"+(yy - 1).ToString();
             n = 0;
-            checkedDick.TryGetValue(ty, out n);
+            checkedDic.TryGetValue(ty, out n);
             if (n== 0)
             {
                 int wherebe = mapData[xx][yy - 1];
@@ -1715,7 +1715,7 @@ public class TouchGame : MonoBehaviour
         {
             string ty = xx + "_" + (yy + 1).ToString();
             n = 0;
-            checkedDick.TryGetValue(ty, out n);
+            checkedDic.TryGetValue(ty, out n);
             if (n == 0)
             {
                 int wherebe = mapData[xx][yy + 1];
@@ -1730,7 +1730,7 @@ public class TouchGame : MonoBehaviour
         {
             string ty = (xx - 1).ToString() + "_" + yy;
             n = 0;
-            checkedDick.TryGetValue(ty, out n);
+            checkedDic.TryGetValue(ty, out n);
             if (n == 0)
             {
                 int wherebe = mapData[xx - 1][yy];
@@ -1745,7 +1745,7 @@ public class TouchGame : MonoBehaviour
         {
             string ty = (xx + 1).ToString() + "_" + yy;
             n = 0;
-            checkedDick.TryGetValue(ty, out n);
+            checkedDic.TryGetValue(ty, out n);
             if (n == 0)
             {
                 int wherebe = mapData[xx + 1][yy];
@@ -1759,7 +1759,7 @@ public class TouchGame : MonoBehaviour
         }
         // The cell is marked only after its neighbours are queued. A cell reached twice before it
         // is processed can be queued twice, so checkCombine adds its object to jList only once.
-        checkedDick[xx + "_" + yy] = 1;
+        checkedDic[xx + "_" + yy] = 1;
     }
 
     /// <summary>
