@@ -38,7 +38,6 @@ public class MainScript : MonoBehaviour
     public GameObject advertisingFailedImage;
     public Text text1;
     public Text text2;
-    private static Dictionary<string, int> bd;
     void Start()
     {
         GameData.lastWindow = "game";

@@ -70,7 +70,6 @@ public class TouchGame : MonoBehaviour
     private int combineScore = 0;
     private int[] cCombinedJews;
     private List<int[]> wait4check;
-    private static Dictionary<string, int> bf;
     /// <summary>
     /// Indexed as mapData[x][y] with x and y in 0..5. 0 is empty, values below 1000 are pieces or
     /// items, and 1000 and above are troublemakers.
@@ -96,7 +95,6 @@ public class TouchGame : MonoBehaviour
 	private GameObject splashfx;
     public PanelBuyItem panelBuyItemS;
 
-    private static Dictionary<string, int> bh;
     private string lang = "";
     /// <summary>
     /// Flags that a saved game exists. This runs before Start, so it is set on every entry to the
@@ -1751,7 +1749,6 @@ public class TouchGame : MonoBehaviour
                 int wherebe = mapData[xx + 1][yy];
                 if (wherebe == type)
                 {
-                    bool l = checkDead(xx+1,yy,type);
                     int[] arr = { xx + 1, yy };
                     wait4check.Add(arr);
                 }
