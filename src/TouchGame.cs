@@ -1322,34 +1322,34 @@ public class TouchGame : MonoBehaviour
      */
     void checkMonster()
     {
-        GameObject[] oc = GameObject.FindGameObjectsWithTag("monster");
+        GameObject[] monsters = GameObject.FindGameObjectsWithTag("monster");
 
-        foreach (GameObject t in oc)
+        foreach (GameObject t in monsters)
         {
             if (t != null && t.tag == "monster")
             {
-                string[] cnfn = t.name.Split(new char[] { '_' });
+                string[] nameParts = t.name.Split(new char[] { '_' });
                 // The coordinates come from the object name "jew_x_y". That name must be kept in
                 // step with the cell.
-                int nx = int.Parse(cnfn[1]);
-                int ny = int.Parse(cnfn[2]);
+                int nx = int.Parse(nameParts[1]);
+                int ny = int.Parse(nameParts[2]);
                 this.checkCombine(nx, ny, mapData[nx][ny], true);
-                GameObject tes = null;
-                int to = 0;
+                GameObject anchor = null;
+                int killedType = 0;
                 foreach (GameObject td in combineObjects)
                 {
                     if (td != null && td.tag != "Untagged")
                     {
-                        cnfn = td.name.Split(new char[] { '_' });
-                        nx = int.Parse(cnfn[1]);
-                        ny = int.Parse(cnfn[2]);
+                        nameParts = td.name.Split(new char[] { '_' });
+                        nx = int.Parse(nameParts[1]);
+                        ny = int.Parse(nameParts[2]);
                         // Pieces in the group are left alone. Only troublemaker cells turn into
                         // tombs.
                         if (mapData[nx][ny] < 1000)
                         {
                             continue;
                         }
-                        to = mapData[nx][ny];
+                        killedType = mapData[nx][ny];
                         GameObject nobj = Resources.Load("j" + 200 + "_" + GameData.mapType) as GameObject;
                         nobj = GameObject.Instantiate(nobj, td.transform.position, Quaternion.identity);
                         nobj.transform.position = setPos(nobj, nx, ny, true);
@@ -1358,9 +1358,9 @@ public class TouchGame : MonoBehaviour
                         nobj.tag = "jew";
                         // The first tomb made becomes the anchor that the follow-up tomb merge
                         // collects into.
-                        if (tes == null)
+                        if (anchor == null)
                         {
-                            tes = nobj;
+                            anchor = nobj;
                         }
                         mapData[nx][ny] = 200;
                         createAnGrid(nx, ny);
@@ -1368,31 +1368,31 @@ public class TouchGame : MonoBehaviour
                         GameData.getInstance().addJewNo(200);
                     }
                 }
-                if (to >= 1000)
+                if (killedType >= 1000)
                 {
-                    GameData.getInstance().addKill(to, combineObjects.Count);
+                    GameData.getInstance().addKill(killedType, combineObjects.Count);
                 }
                 combineObjects.Clear();
                 cCombineResult = 0;
 
-                if (tes != null)
+                if (anchor != null)
                 {
-                    cnfn = tes.name.Split(new char[] { '_' });
-                    nx = int.Parse(cnfn[1]);
-                    ny = int.Parse(cnfn[2]);
+                    nameParts = anchor.name.Split(new char[] { '_' });
+                    nx = int.Parse(nameParts[1]);
+                    ny = int.Parse(nameParts[2]);
                     this.checkCombine(nx, ny, mapData[nx][ny], true);
                     if (combineObjects.Count >= 3)
                     {
                         GameObject tejew = Resources.Load("j" + cCombineResult + "_" + GameData.mapType) as GameObject;
-                        tejew = GameObject.Instantiate(tejew, tes.transform.position, Quaternion.identity);
+                        tejew = GameObject.Instantiate(tejew, anchor.transform.position, Quaternion.identity);
                         tejew.transform.position = setPos(tejew, nx, ny, true);
                         tejew.transform.parent = container.transform;
                         tejew.tag = "jew";
                         mapData[nx][ny] = cCombineResult;
                         GameData.getInstance().addJewNo(cCombineResult);
                         //播放动画
-                        combineJews(tes);
-                        tejew.name = tes.name;
+                        combineJews(anchor);
+                        tejew.name = anchor.name;
                         Jew jj = tejew.GetComponent<Jew>();
                         if (jj)
                         {
@@ -1402,7 +1402,7 @@ public class TouchGame : MonoBehaviour
                         combineObjects.Clear();
                         //合併成為新遊戲物件後, 將cCombineResult 歸零
                         cCombineResult = 0;
-                        Vector3 pos1 = new Vector3(tes.transform.position.x / Camera.main.orthographicSize - 0.1f, tes.transform.position.y / Camera.main.orthographicSize, 0);
+                        Vector3 pos1 = new Vector3(anchor.transform.position.x / Camera.main.orthographicSize - 0.1f, anchor.transform.position.y / Camera.main.orthographicSize, 0);
                         this.showScore(combineScore.ToString(), pos1);
                     }
                 }
@@ -1486,9 +1486,9 @@ public class TouchGame : MonoBehaviour
 			        //如果一种有有胀,不输出这个结果.
 			        foreach (GameObject t2 in jList) {
 			            if (t2 != null) {
-			                string[] cnfn = t2.name.Split(new char[] { '_' });
-			                int nx = int.Parse(cnfn[1]);
-			                int ny = int.Parse(cnfn[2]);
+			                string[] nameParts = t2.name.Split(new char[] { '_' });
+			                int nx = int.Parse(nameParts[1]);
+			                int ny = int.Parse(nameParts[2]);
 
 			                bool ret = checkDead(nx, ny, mapData[nx][ny]);
 			                if (ret) {
@@ -1642,9 +1642,9 @@ public class TouchGame : MonoBehaviour
             {
                 if (t)
                 {
-                    string[] ntp = t.name.Split(new char[] { '_' });
-                    int nx = int.Parse(ntp[1]);
-                    int ny = int.Parse(ntp[2]);
+                    string[] nameParts = t.name.Split(new char[] { '_' });
+                    int nx = int.Parse(nameParts[1]);
+                    int ny = int.Parse(nameParts[2]);
                     t.BroadcastMessage("stopMove", SendMessageOptions.DontRequireReceiver);
                     if (desJew.transform.position == t.transform.position)
                     {
