@@ -8,8 +8,7 @@ public class PanelBuyItem : MonoBehaviour
 {
     private string lang = string.Empty;
     /// <summary>
-    /// Costs are 200 for allfit, 125 for bomb and 250 for shove. OnClick also compares against the
-    /// same numbers as literals, so change both together.
+    /// Costs are 200 for allfit, 125 for bomb and 250 for shove.
     /// </summary>
     private int allmatchcost = 200;
     private int bombcost = 125;
@@ -121,7 +120,7 @@ public class PanelBuyItem : MonoBehaviour
                 switch (GameData.getInstance().cBuyItem)
                 {
                     case "allfit":  //全匹配模式
-                        if (GameData.getInstance().cCoin < 200)
+                        if (GameData.getInstance().cCoin < allmatchcost)
                         {
                             //提示金币不足
 
@@ -137,7 +136,7 @@ public class PanelBuyItem : MonoBehaviour
                         }
                         break;
                     case "bomb":  //炸弹
-                        if (GameData.getInstance().cCoin < 125)
+                        if (GameData.getInstance().cCoin < bombcost)
                         {
                             //提示金币不足
                             noMoney = true;
@@ -151,7 +150,7 @@ public class PanelBuyItem : MonoBehaviour
                         }
                         break;
                     case "shove":  //挪开
-                        if (GameData.getInstance().cCoin < 250)
+                        if (GameData.getInstance().cCoin < shovecost)
                         {
                             //提示金币不足
                             noMoney = true;
