@@ -18,7 +18,7 @@ public class MonsterAction : MonoBehaviour
     private Animator anim;
     private int initx;
     private int inity;
-    private Coroutine wm;
+    private Coroutine waitMove;
     private bool stopmove;
 
     // Use this for initialization
@@ -169,7 +169,7 @@ public class MonsterAction : MonoBehaviour
     public void touched()
     {
         // A touch triggers a single move attempt after 0.2 s.
-        wm = StartCoroutine("waitdetectMove");
+        waitMove = StartCoroutine("waitdetectMove");
     }
 
     public void stopMove()
