@@ -16,7 +16,7 @@ public class GameManager {
 	public string fontName = "";
 
 	public bool noToggleSound;
-	bool  isAuthored=false;
+	bool  isAuthenticated=false;
 	public bool isCached = false;
 	public bool showAfterCache = false;
 	private bool isInited = false;
@@ -191,7 +191,7 @@ public class GameManager {
 	//SUBMIT TO GAME CENTER
 	public void submitGameCenter() {
 		// Scores are only reported after HandleAuthenticated has succeeded.
-		if (!isAuthored) {
+		if (!isAuthenticated) {
 			return ;
 		}
 			long bestScore = GameData.getInstance().bestScore;
@@ -271,7 +271,7 @@ public class GameManager {
 			// Load all achievement descriptions, for e.g. the title and image
 			Social.LoadAchievementDescriptions(HandleAchievementDescriptionsLoaded);
 			
-			isAuthored=true;
+			isAuthenticated=true;
 
 			// Submits the best score immediately, since init may have loaded it before
 			// authentication finished.
