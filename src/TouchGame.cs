@@ -17,7 +17,7 @@ using AnimationState = Spine.AnimationState;
 public class TouchGame : MonoBehaviour 
 {
     public bool testmode = true;
-    private int n = 0;
+    private int nTestTap = 0;
     private int glinktime = 0;
     private GameObject cJew;
     private Vector3 lastTestPos = Vector3.zero;
@@ -172,7 +172,7 @@ public class TouchGame : MonoBehaviour
             g.pickObject = this.gameObject;
             int tposx = Random.Range(0, 500);
             int tposy = Random.Range(100, 800);
-            if (n % 2 == 0)
+            if (nTestTap % 2 == 0)
             {
                 g.position = new Vector3(tposx, tposy, 0);
             }else{
@@ -180,7 +180,7 @@ public class TouchGame : MonoBehaviour
             }
             On_TouchStart(g);
             lastTestPos = g.position;
-            n++;
+            nTestTap++;
         }
     }
     void Update()
@@ -1416,16 +1416,16 @@ public class TouchGame : MonoBehaviour
 
 	/// <summary>
 	/// Flood-fills the same-value group around (xx, yy) into combineObjects and sets cCombineResult
-	/// and combineScore. isSpecial gives the value to test instead of cJewNo. isAutoCheck
+	/// and combineScore. specialType gives the value to test instead of cJewNo. isAutoCheck
 	/// suppresses the highlight.
 	/// </summary>
-	void checkCombine(int xx,int yy, int isSpecial = -1, bool isAutoCheck = false){
+	void checkCombine(int xx,int yy, int specialType = -1, bool isAutoCheck = false){
 			combineScore = 0;
 			int n = 0;
-			if (isSpecial == -1) {
+			if (specialType == -1) {
 			    n = cJewNo;
 			} else {
-			    n = isSpecial;
+			    n = specialType;
 			    }//如果是道具，那么会进行多继续，注销本次选择...
 			checkedDic = new Dictionary<string, int>();
 			// Indexed by piece value, which can reach about 1006, so 2000 slots are needed.
@@ -1472,12 +1472,12 @@ public class TouchGame : MonoBehaviour
 			        }
 			    }
 			    //如果一个都没有 至少本料型对照数显示白色了...
-			    if (hasNeighbours || isSpecial != -1)  {//如果有结果 或者是道具生产的结果
+			    if (hasNeighbours || specialType != -1)  {//如果有结果 或者是道具生产的结果
 			    	jList.Add(tobj);
 			    }
 			    //至少要有三个物品合并...暂时认为一个物品无效。
 			    int mlength = 3;
-			    if (isSpecial != -1) {
+			    if (specialType != -1) {
 			        mlength = 1;
 			    }
 			    // If any member is a troublemaker with a free side, the whole check is abandoned
