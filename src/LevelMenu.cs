@@ -180,9 +180,9 @@ public class LevelMenu : MonoBehaviour {
 	public void continueLevel() {
 		PanelFade.SetActive (true);
 		PanelFade.GetComponent<Image> ().DOFade (1, 0.7f).OnComplete (() => {
-			int iconLevelPassed = GameData.getInstance ().levelPassed;
-			if (iconLevelPassed < GameData.totalLevel) {
-				GameData.getInstance ().cLevel = iconLevelPassed;
+			int levelPassed = GameData.getInstance ().levelPassed;
+			if (levelPassed < GameData.totalLevel) {
+				GameData.getInstance ().cLevel = levelPassed;
 			} else {
 				GameData.getInstance ().cLevel = GameData.totalLevel - 1;
 			}
