@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class BuildTests : GameTest {
+public class SaveAndStoreTests : GameTest {
 	[Fact]
 	public void NewGameClearsTheSavedGameAndKeepsCoinsAndItems() {
 		string saved = Board((0, 0, 5), (1, 0, 6), (2, 0, 7));

@@ -4,10 +4,10 @@ using Polymer;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test for each job of shared/JOBS.md, played through the host as a player would.</summary>
-public class JobTests : GameTest {
+/// <summary>Each thing that the game does, played through the host as a player would.</summary>
+public class PlayTests : GameTest {
 	[Fact]
-	public void Job01_StartKeepsMusicOpensMainMenuAndLoadsTheSettings() {
+	public void StartKeepsMusicOpensMainMenuAndLoadsTheSettings() {
 		PlayerPrefs.SetInt("sfx", 1);
 		Start();
 		Assert.Equal("MainMenu", Application.loadedLevelName);
@@ -19,7 +19,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job02_SoundTogglesMuteUnmuteAndHoldAtTheNextStart() {
+	public void SoundTogglesMuteUnmuteAndHoldAtTheNextStart() {
 		Start();
 		Output();
 		Run("click ToggleMusic");
@@ -34,7 +34,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job03_MainMenuButtons() {
+	public void MainMenuButtons() {
 		Start();
 		Run("click btnReview", "click btnMore");
 		string o = Output();
@@ -58,7 +58,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job04_StartFadesIntoLevel1AndASavedGameIsContinued() {
+	public void StartFadesIntoLevel1AndASavedGameIsContinued() {
 		Start();
 		Run("click LoadGameButton", "wait 0.5");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
@@ -74,7 +74,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job05_OpponentMenuSwitchesStartsWithThatOpponentAndGoesBack() {
+	public void OpponentMenuSwitchesStartsWithThatOpponentAndGoesBack() {
 		PlayerPrefs.SetString("coin", "350");
 		Play(Board((0, 0, 1)));
 		Run("click btnLevel", "wait 1.5");
@@ -94,7 +94,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job06_ThreeEqualPiecesMergeScoreAndTheNextPieceComes() {
+	public void ThreeEqualPiecesMergeScoreAndTheNextPieceComes() {
 		TouchGame game = Play(Board((0, 0, 2), (1, 1, 2), (4, 4, 3), (5, 4, 3), (5, 5, 3)), hand: 2, preview: 3);
 		Place(1, 0);
 		Assert.Equal(3, game.mapData[1][0]);
@@ -109,7 +109,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job06_AFullBoardEndsTheGameKeepsReportsTheBestAndClearsTheSave() {
+	public void AFullBoardEndsTheGameKeepsReportsTheBestAndClearsTheSave() {
 		PlayerPrefs.SetString("score", "5000");
 		PlayerPrefs.SetString("bestScore", "100");
 		Play(NearlyFull());
@@ -124,7 +124,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job07_APlacedTroublemakerWalksToAFreeCell() {
+	public void APlacedTroublemakerWalksToAFreeCell() {
 		TouchGame game = Play(Board((0, 1, 3)), hand: 1001, preview: 2);
 		Place(0, 0);
 		Assert.Equal(0, game.mapData[0][0]);
@@ -133,7 +133,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job08_ReadySlotsStoreAndSwapThePieceInHand() {
+	public void ReadySlotsStoreAndSwapThePieceInHand() {
 		Play(Board((5, 5, 1)), hand: 3, preview: 4);
 		Run("tap ready0");
 		Assert.Equal(3, PlayerPrefs.GetInt("ready1"));
@@ -144,7 +144,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job09_AnItemThatIsNotHeldIsBoughtThenUsed() {
+	public void AnItemThatIsNotHeldIsBoughtThenUsed() {
 		TouchGame game = Play(Board((2, 2, 5), (4, 4, 6)));
 		Run("tap bomb");
 		Assert.Equal("Bomb", Label("lbName"));
@@ -161,7 +161,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job10_TheGameIsSavedAndRestoredAtTheNextStart() {
+	public void TheGameIsSavedAndRestoredAtTheNextStart() {
 		PlayerPrefs.SetInt("nBomb", 1);
 		Play(Board((0, 0, 2), (0, 1, 2)), hand: 2, preview: 3);
 		Place(0, 2);
@@ -178,7 +178,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job11_TheTutorialWalksNineStepsSavingNothingThenDealsANewGame() {
+	public void TheTutorialWalksNineStepsSavingNothingThenDealsANewGame() {
 		Start();
 		Run("click LoadGameButton", "wait 2");
 		Assert.True(GameData.isTutorial);
@@ -196,7 +196,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job12_LevelButtons() {
+	public void LevelButtons() {
 		Play(Board((0, 0, 1)));
 		MainScript main = data.main;
 		int seconds = main.timeCount;
@@ -221,7 +221,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job13_AWinScoresSavesReportsAndOpensTheNextScene() {
+	public void AWinScoresSavesReportsAndOpensTheNextScene() {
 		Play(Board((0, 0, 1)));
 		Output();
 		data.main.timeCount = 250;
@@ -234,7 +234,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job14_RewardVideosPayCoinsAndTheBonus() {
+	public void RewardVideosPayCoinsAndTheBonus() {
 		Play(Board((0, 0, 1)));
 		Run("click btnMoneyBuy", "click BuyCoin");
 		Assert.Equal("325", Label("money"));
@@ -253,7 +253,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job15_APaidCoinPackAddsSavesAndShowsCoinsAndTurnsAdsOff() {
+	public void APaidCoinPackAddsSavesAndShowsCoinsAndTurnsAdsOff() {
 		Play(Board((0, 0, 1)));
 		AppStore.answersPaid = true;
 		GameManager.getInstance().buy(0);
@@ -264,7 +264,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job16_SignInReportsTheBestScoreAndTheMenuShowsTheLeaderboard() {
+	public void SignInReportsTheBestScoreAndTheMenuShowsTheLeaderboard() {
 		PlayerPrefs.SetString("bestScore", "1234");
 		Start();
 		Assert.Contains("leaderboard leaderboard: score 1234 reported", Output());
@@ -273,7 +273,7 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
-	public void Job17_TestModePlaysItselfAndStartsAgainAfterALoss() {
+	public void TestModePlaysItselfAndStartsAgainAfterALoss() {
 		Host.Register(true);
 		Play(NearlyFull());
 		GameObject board = GameObject.Find("gridbg");
