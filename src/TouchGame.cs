@@ -529,11 +529,11 @@ public class TouchGame : MonoBehaviour
                     GameManager.getInstance().playSfx("select");
                     // Merges the group found on the first tap. It returns the group size, or 0
                     // when fewer than three matched.
-                    int jew = combineJews();
+                    int nCombined = combineJews();
                     if(cJewNo < 1000){
                     	createAnGrid(gridx,gridy);
                     }
-                    if (jew > 0)
+                    if (nCombined > 0)
                     {
                         GameObject t1 = Resources.Load("j" + cCombineResult+"_"+GameData.mapType) as GameObject;
                         t1 = GameObject.Instantiate(t1, cJew.transform.position, Quaternion.identity);
@@ -577,7 +577,7 @@ public class TouchGame : MonoBehaviour
                     GameObject[] obj1 = GameObject.FindGameObjectsWithTag("monster");
                     // A full board (36 tagged objects) after a placement with no merge ends the
                     // game. Merged objects are untagged first, so they are not counted.
-                    if(obj.Length + obj1.Length == 36 && jew == 0){
+                    if(obj.Length + obj1.Length == 36 && nCombined == 0){
                     	gameOver();
                     }
                 }
